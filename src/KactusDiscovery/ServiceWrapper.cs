@@ -1,0 +1,32 @@
+using System;
+using System.ServiceModel;
+
+
+namespace KactusDiscovery
+{
+    /// <summary>
+    /// Opens a session channel of the contract T to the service valueB of the application server
+    /// valueA ("host:port"), over net.tcp.
+    /// </summary>
+    public class ServiceWrapper<T>
+    {
+        private readonly ChannelFactory<T> factory;
+
+        public ServiceWrapper(string valueA, string valueB)
+        {
+            factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None),
+                                            new EndpointAddress("net.tcp://" + valueA + "/" + valueB));
+        }
+
+        /// <summary>
+        /// A new channel from the factory. It is also an IClientChannel.
+        /// </summary>
+        public T Channel
+        {
+            get
+            {
+                return factory.CreateChannel();
+            }
+        }
+    }
+}
