@@ -285,13 +285,13 @@ namespace KNmCarexBD
             {
                 p_data_out = 0;
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (TimeoutException ex)
             {
                 p_data_out = 0;
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (Exception ex)
             {
@@ -519,7 +519,8 @@ namespace KNmCarexBD
         /// Rebuilds the channel from the endpoint values saved by the last Set_Appserver call, then
         /// logs in again with the input saved by the last ProgramLogin call. The service contract
         /// requires a session, so a new channel is not logged in until ProgramLogin runs again. A
-        /// login result of 1 is raised as a COM error carrying the service's error text.
+        /// login result of 1, a refused login or a communication failure, is raised as a COM error
+        /// carrying its error text.
         /// </summary>
         private void InicializaServer()
         {
@@ -537,8 +538,8 @@ namespace KNmCarexBD
                 g_valueB = valueB;
 
             // Replaces the channel, so every later call, including the retries, goes through the
-            // new one. The previous channel is not closed here. Dispose only closes the channel
-            // that is current at that time.
+            // new one. The previous channel is aborted first, so its connection is released.
+            if (com != null) { ((IClientChannel)com).Abort(); }
             com = new KactusDiscovery.ServiceWrapper<KNmCarexBD.ServiceReference.IKNmCarexWCF>(valueA, valueB).Channel;
         }
 
