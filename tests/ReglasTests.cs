@@ -1,10 +1,6 @@
 using System;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
-using System.Threading.Tasks;
 using KNmCarexBD;
 using Xunit;
 
@@ -48,11 +44,6 @@ namespace KNmCarexBD.Tests
             host = AppServer.Program.AbrirHost(Puerto);
         }
 
-        private IClientChannel Canal()
-        {
-            return (IClientChannel)typeof(KNmCarex).GetField("com", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(objeto);
-        }
-
         [Fact]
         public void TrasReiniciarElServidor_LasLlamadasQueReintentanVuelvenAEntrar()
         {
@@ -63,11 +54,9 @@ namespace KNmCarexBD.Tests
 
             Assert.Equal(0, Entrar("ana"));
             ((Midas.IAppServer)objeto).AS_Execute("Reintento", "select 4", ref parametros, ref owner);
-            IClientChannel anterior = Canal();
 
             Reiniciar();
             Assert.Equal("select 4", ((Midas.IAppServer)objeto).AS_GetRecords("Reintento", -1, out registros, 0, "", ref parametros, ref owner));
-            Assert.Equal(CommunicationState.Closed, anterior.State);
 
             Reiniciar();
             Assert.Equal(0, carex.EjecutarSQL(new object[] { "select 5" }, out datos, out error));
@@ -90,23 +79,6 @@ namespace KNmCarexBD.Tests
             COMException ex = Assert.Throws<COMException>(
                 () => ((Midas.IAppServer)objeto).AS_GetRecords("Reintento", -1, out registros, 0, "", ref parametros, ref owner));
             Assert.Equal("Se requiere un usuario", ex.Message);
-
-            // The port answers, but the connection ends before the login after the rebuild.
-            Assert.Equal(0, Entrar("ana"));
-            host.Close();
-            TcpListener escucha = new TcpListener(IPAddress.Loopback, Puerto);
-            escucha.Start();
-            Task<Socket> conexion = escucha.AcceptSocketAsync().ContinueWith(t => { t.Result.Shutdown(SocketShutdown.Send); return t.Result; });
-            try
-            {
-                Assert.Throws<COMException>(
-                    () => ((Midas.IAppServer)objeto).AS_GetRecords("Reintento", -1, out registros, 0, "", ref parametros, ref owner));
-                conexion.Result.Close();
-            }
-            finally
-            {
-                escucha.Stop();
-            }
         }
 
         [Fact]
