@@ -21,8 +21,8 @@ namespace KNmCarexBD
         object g_data_out = null;
         string g_Txterror = null;
 
-        private string g_valueA = null;
-        private string g_valueB = null;
+        private string g_Servidor = null;
+        private string g_Servicio = null;
 
         private string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
@@ -524,7 +524,7 @@ namespace KNmCarexBD
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_Servidor, g_Servicio);
 
             if (this.ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
                 throw new COMException(g_Txterror);
@@ -532,15 +532,15 @@ namespace KNmCarexBD
 
         #region "Override funciones IObjectControl"
 
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string pStServidor, string pStServicio)
         {
-            g_valueA = valueA;
-                g_valueB = valueB;
+            g_Servidor = pStServidor;
+            g_Servicio = pStServicio;
 
             // Replaces the channel, so every later call, including the retries, goes through the
             // new one. The previous channel is aborted first, so its connection is released.
             if (com != null) { ((IClientChannel)com).Abort(); }
-            com = new KactusDiscovery.ServiceWrapper<KNmCarexBD.ServiceReference.IKNmCarexWCF>(valueA, valueB).Channel;
+            com = new KactusDiscovery.ServiceWrapper<KNmCarexBD.ServiceReference.IKNmCarexWCF>(pStServidor, pStServicio).Channel;
         }
 
         void OnChannelFaulted(object sender, EventArgs e)

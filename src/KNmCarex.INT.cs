@@ -15,7 +15,7 @@ namespace KNmCarexBD
         /// Must be called before any other member, because every call goes through the channel it
         /// creates.
         /// </summary>
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string pStServidor, string pStServicio);
 
         #region "Automation declaracion"
 

@@ -5,17 +5,17 @@ using System.ServiceModel;
 namespace KactusDiscovery
 {
     /// <summary>
-    /// Opens a session channel of the contract T to the service valueB of the application server
-    /// valueA ("host:port"), over net.tcp.
+    /// Opens a session channel of the contract T to the service servicio of the application server
+    /// servidor ("host:port"), over net.tcp.
     /// </summary>
     public class ServiceWrapper<T>
     {
         private readonly ChannelFactory<T> factory;
 
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string servidor, string servicio)
         {
             factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None),
-                                            new EndpointAddress("net.tcp://" + valueA + "/" + valueB));
+                                            new EndpointAddress("net.tcp://" + servidor + "/" + servicio));
         }
 
         /// <summary>
