@@ -1,10 +1,6 @@
 using System;
-using System.CodeDom.Compiler;
-using System.Runtime.Remoting.Messaging;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
-using System.ServiceModel.Channels;
-using System.ServiceModel.Description;
 using Midas;
 using KactusDiscovery;
 
@@ -12,7 +8,7 @@ using KactusDiscovery;
 namespace KNmCarexBD
 {
 [ComVisible(true), ClassInterface(ClassInterfaceType.AutoDual), GuidAttribute("29452C73-FDE1-4266-8083-A02E0491612F"), ProgId("KNmCarexBD.KNmCarex")]
-    public class KNmCarex : Midas.IAppServer ,IKNmCarex, IDisposable
+    public class KNmCarex : IAppServer ,IKNmCarex, IDisposable
     {
 
         #region "Inteface declaration"
@@ -540,7 +536,7 @@ namespace KNmCarexBD
             // Replaces the channel, so every later call, including the retries, goes through the
             // new one. The previous channel is aborted first, so its connection is released.
             if (com != null) { ((IClientChannel)com).Abort(); }
-            com = new KactusDiscovery.ServiceWrapper<KNmCarexBD.ServiceReference.IKNmCarexWCF>(pStServidor, pStServicio).Channel;
+            com = new ServiceWrapper<ServiceReference.IKNmCarexWCF>(pStServidor, pStServicio).Channel;
         }
 
         void OnChannelFaulted(object sender, EventArgs e)
