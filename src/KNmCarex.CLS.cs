@@ -269,7 +269,7 @@ namespace KNmCarexBD
 
                 int valor = com.ProgramLogin(arPar, out param, out p_txtError);
 
-                p_data_out = (object)param;
+                p_data_out = param;
 
                 return valor;
             }
@@ -315,7 +315,7 @@ namespace KNmCarexBD
             try
             {
                 int valor = com.Generic(pData, out arrayParam);
-                pDataOUT = (object)arrayParam;
+                pDataOUT = arrayParam;
                 return valor;
             }
             catch (System.ServiceModel.FaultException ex)
@@ -418,8 +418,7 @@ namespace KNmCarexBD
             try
             {
                 object[] arParamProducto = (object[])pDataIN;
-                int valor = com.GenerarRMT(arParamProducto);
-                return valor;
+                return com.GenerarRMT(arParamProducto);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -475,7 +474,7 @@ namespace KNmCarexBD
             {
                 data_in = (object[])pDataIN;
                 lNuValor = com.EjecutarSQL(data_in, out data_out, out pStError);
-                pDataOUT = (object)data_out;
+                pDataOUT = data_out;
                 return lNuValor;
             }
             catch (System.ServiceModel.FaultException ex)
@@ -488,7 +487,7 @@ namespace KNmCarexBD
 
                 data_in = (object[])pDataIN;
                 int valor = com.EjecutarSQL(data_in, out data_out, out pStError);
-                pDataOUT = (object)data_out;
+                pDataOUT = data_out;
                 return valor;
             }
             catch (TimeoutException)
@@ -497,7 +496,7 @@ namespace KNmCarexBD
 
                 data_in = (object[])pDataIN;
                 int valor = com.EjecutarSQL(data_in, out data_out, out pStError);
-                pDataOUT = (object)data_out;
+                pDataOUT = data_out;
                 return valor;
             }
             catch (Exception ex)
