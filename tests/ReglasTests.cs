@@ -26,9 +26,10 @@ namespace KNmCarexBD.Tests
             carex.Set_Appserver("localhost:" + Puerto, "KNmCarex");
         }
 
+        // Close, not Abort: Mono's Abort can let the listener's loop throw on a closed handle.
         public void Dispose()
         {
-            host.Abort();
+            host.Close();
         }
 
         private int Entrar(string usuario)
@@ -88,13 +89,17 @@ namespace KNmCarexBD.Tests
             string error;
 
             Assert.Equal(0, Entrar("ana"));
+
+            // The second channel connects before the first is closed: Mono's listener can lose a
+            // connection that arrives while it is closing another session.
+            KNmCarex otro = new KNmCarex();
+            ((IKNmCarex)otro).Set_Appserver("localhost:" + Puerto, "KNmCarex");
+            Assert.Equal(0, ((IKNmCarex)otro).ProgramLogin(new object[] { "ana" }, out datos, out error));
+
             objeto.Dispose();
             Assert.Throws<COMException>(() => carex.Generic(new object[] { "x" }, out datos));
 
             // A channel whose connection was lost: Dispose does not throw.
-            KNmCarex otro = new KNmCarex();
-            ((IKNmCarex)otro).Set_Appserver("localhost:" + Puerto, "KNmCarex");
-            Assert.Equal(0, ((IKNmCarex)otro).ProgramLogin(new object[] { "ana" }, out datos, out error));
             Reiniciar();
             Assert.Throws<COMException>(() => ((IKNmCarex)otro).Generic(new object[] { "x" }, out datos));
             otro.Dispose();

@@ -10,35 +10,30 @@ namespace KNmCarexBD.Tests
     /// <summary>
     /// One test a job of KNmCarex, held as a COM client holds it, against the stand-in server.
     /// </summary>
-    public class TrabajosTests : IClassFixture<TrabajosTests.Servidor>, IDisposable
+    public class TrabajosTests : IDisposable
     {
         private const int Puerto = 18601;
 
-        public class Servidor : IDisposable
-        {
-            private readonly ServiceHost host = AppServer.Program.AbrirHost(Puerto);
-
-            public void Dispose()
-            {
-                host.Abort();
-            }
-        }
-
+        // A host for each test: Mono's net.tcp listener can lose a connection that arrives while
+        // it is closing an earlier session, and then the client waits forever.
+        private readonly ServiceHost host = AppServer.Program.AbrirHost(Puerto);
         private readonly KNmCarex objeto = new KNmCarex();
         private readonly IKNmCarex carex;
         private readonly Midas.IAppServer appServer;
         private object owner = null;
 
-        public TrabajosTests(Servidor servidor)
+        public TrabajosTests()
         {
             carex = objeto;
             appServer = objeto;
             carex.Set_Appserver("localhost:" + Puerto, "KNmCarex");
         }
 
+        // Close, not Abort: Mono's Abort can let the listener's loop throw on a closed handle.
         public void Dispose()
         {
             objeto.Dispose();
+            host.Close();
         }
 
         private void Entrar()
